@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TrainCart : MonoBehaviour 
+{
+	public float CartLength;
+	public float WayPosition;
+	
+	void Start ()
+	{
+	
+	}
+	
+	
+}
