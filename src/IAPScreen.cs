@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using Soomla.Store;
-using Soomla;
 using System.Collections.Generic;
 using System;
 

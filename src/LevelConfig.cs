@@ -232,6 +232,8 @@ public class LevelConfig : MonoBehaviour
         AddLevel("Level_FishLake", 2, new Vector2(0.5f, 0), 0.4f, 0.5f, 0.6f, 0.75f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane });
         AddLevel("Level_Island", 1, new Vector2(0.4f, 0), 0.65f, 0.7f, 0.8f, 0.9f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.FastPlane, AirplaneData.PlaneType.FastPlane, AirplaneData.PlaneType.FastPlane });
         Dependencies.Set(this);
+        // The services object lives across scene loads, so the loaded scene reads CurrentLevel.
+        DontDestroyOnLoad(gameObject);
     }
 
     /// <summary>

@@ -245,7 +245,7 @@ public class Persistent : PlayerPrefsWrapper
 
     public int GetPointsLeft()
     {
-        return GetPointsEarned() + GetPointsSpent();
+        return GetPointsEarned() - GetPointsSpent();
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using fenladex.input;
-using fenladex.debugging;
 using fenladex.math;
 using fenladex.environment;
 

@@ -55,7 +55,12 @@ public class Game : MonoBehaviour {
             aircraft.transform.position = t.position;
             aircraft.transform.rotation = t.rotation;
 
-            
+            var stats = p.GetAirplaneData(level.Aircraft[i]);
+            var bomber = aircraft.GetComponent<WaterBomber>();
+            bomber.WaterCapacity = bomber.CurrentWater = stats.WaterCapacity;
+            bomber.WaterRefillRate = stats.WaterRefillRate;
+            bomber.RadiusOfEffect = stats.RadiusOfEffect;
+            aircraft.GetComponent<UserPath>().MoveSpeed = stats.MoveSpeed;
 
             planes.Add(aircraft);
         }
