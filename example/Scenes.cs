@@ -345,7 +345,7 @@ public static class Scenes
         {
             var spawn = Obj("AircraftSpawn" + (i + 1));
             spawn.tag = "Airplane";
-            spawn.transform.position = new Vector3(-6 + 6 * i, 0, -16);
+            spawn.transform.position = new Vector3(-3 + 6 * i, 0, -9);
         }
 
         var game = Obj("Game");

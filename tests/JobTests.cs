@@ -31,6 +31,23 @@ public class JobTests : System.IDisposable
     }
 
     [Fact]
+    public void SubScreensSlideInAndCloseOnBack()
+    {
+        Play.NewGame();
+        var play = (RectTransform)Play.Find("PlayBtn").transform;
+        float x = play.anchoredPosition.x;
+        Play.Click("AchievementsBtn");
+        Engine.Run(1.5f);
+        Assert.Equal(x - 800, play.anchoredPosition.x);
+        Assert.Equal(8, Play.FindAll("AchievementEntry").Count);
+
+        Play.Click("BackBtn");
+        Engine.Run(1.5f);
+        Assert.Null(Play.Find("Achievements"));
+        Assert.Equal(x, play.anchoredPosition.x);
+    }
+
+    [Fact]
     public void FirstRunGoesStraightIntoLevelZero()
     {
         Play.NewGame();
@@ -231,6 +248,9 @@ public class JobTests : System.IDisposable
         var cam = Camera.main.transform.position;
         Commands.Drag(-20, 20, -10, 20);
         Assert.True(Camera.main.transform.position.x < cam.x);
+
+        Play.Level(1);
+        Assert.Null(Play.Find("Tutorial"));
     }
 
     [Fact]
