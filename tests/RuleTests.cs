@@ -207,19 +207,20 @@ public class RuleTests : System.IDisposable
     public void AchievementsCountFromTheSaveAndTheLevels()
     {
         Play.NewGame();
+        for (int i = 0; i < 4; i++) Play.Record(i, 0.9f);
         Play.Get<Persistent>().SetAchievements(new List<string> { "CrashAircraft:3" });
         Play.Get<Persistent>().Save();
         Play.Restart();
         var conf = Play.Get<AchievementsManager>().AchievementConf;
         Assert.Equal(3, conf.Single(a => a.Id == AchievementData.ID.CrashAircraft).TimesAchieved);
+        Assert.Equal(0, conf.Single(a => a.Id == AchievementData.ID.LevelsBronze).TimesAchieved);
 
-        for (int i = 1; i < 5; i++) Play.Record(i, 0.9f);
-        Play.Level(1, Play.SpawnTogether);
-        Engine.Run(3);
-        Play.Level(0);
+        Play.Level(4, Play.SpawnTogether);
+        Engine.Run(1);
+        Assert.Single(Play.Aircraft());
         Play.PutOutFire(new Vector2(-3, -1));
         Assert.Equal(4, conf.Single(a => a.Id == AchievementData.ID.CrashAircraft).TimesAchieved);
-        Assert.Equal(0, conf.Single(a => a.Id == AchievementData.ID.CompleteLevelAfterCrashing).TimesAchieved);
+        Assert.Equal(1, conf.Single(a => a.Id == AchievementData.ID.CompleteLevelAfterCrashing).TimesAchieved);
         Assert.Equal(1, conf.Single(a => a.Id == AchievementData.ID.LevelsBronze).TimesAchieved);
         Assert.Equal(0.5f, conf.Single(a => a.Id == AchievementData.ID.LevelsSilver).ProgressPercent);
 
