@@ -146,6 +146,8 @@ public class JobTests : System.IDisposable
 
         Commands.Tap(plane.transform.position.x, plane.transform.position.z);
         Assert.False(bomber.IsDropping);
+        Engine.Run(0.6f);
+        Assert.False(bomber.DropAudio.isPlaying);
         float left = bomber.CurrentWater;
 
         Commands.Drag(plane.transform.position.x, plane.transform.position.z, 16, 0);
@@ -154,6 +156,7 @@ public class JobTests : System.IDisposable
         Engine.Run(0.5f);
         Assert.True(bomber.CurrentWater > left);
         Assert.True(plane.GetComponent<UserPath>().MoveSpeedMultiplier < 1);
+        Assert.True(bomber.GfxContainer.localPosition.y < 1);
         Assert.True(Play.Get<AudioPlayer>().Sounds[(int)AudioPlayer.ID.RefillWater].isPlaying);
     }
 

@@ -65,7 +65,7 @@ namespace UnityEngine
             Input.nextKeys.Add(key);
         }
 
-        /// <summary>Clears every object, scene, coroutine, input and clock, for a new run.</summary>
+        /// <summary>Destroys every scene object (with OnDestroy) and clears scenes, coroutines, input and clock, for a new run.</summary>
         public static void Reset()
         {
             foreach (var go in objects.Where(g => g.InScene && g.transform.parent == null).ToList()) DestroyTree(go);

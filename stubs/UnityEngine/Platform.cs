@@ -49,7 +49,7 @@ namespace UnityEngine
         public int tapCount { get; set; }
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -58,10 +58,6 @@ namespace UnityEngine
         static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static Touch[] touches { get; private set; } = new Touch[0];
-
-        public static int touchCount { get { return touches.Length; } }
-
-        public static Touch GetTouch(int index) { return touches[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
@@ -75,7 +71,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
 
     public static class Application
     {

@@ -41,7 +41,7 @@ namespace fenladex.body
 
             int count = vertices.Count < 2 ? 0 : vertices.Count;
             var verts = new Vector3[count * 2];
-            var triangles = new int[count < 2 ? 0 : (count - 1) * 6];
+            var triangles = new int[count == 0 ? 0 : (count - 1) * 6];
             for (int i = 0; i < count; i++)
             {
                 var dir = vertices[i < count - 1 ? i + 1 : i] - vertices[i > 0 ? i - 1 : 0];

@@ -25,10 +25,9 @@ namespace fenladex.input
         void Awake()
         {
             Dependencies.Set(this);
-            Touches = new TouchData[0];
         }
 
-        public TouchData[] Touches { get; private set; }
+        public TouchData[] Touches { get; private set; } = new TouchData[0];
 
         public int TouchCount { get { return Touches.Length; } }
 
