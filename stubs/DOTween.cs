@@ -21,7 +21,6 @@ namespace DG.Tweening
         internal Action start;
         internal Action<float> apply;
         internal bool started;
-        internal bool killed;
     }
 
     public class Tweener : Tween { }
