@@ -62,12 +62,12 @@ public class OptionsScreen : MonoBehaviour
             if (response == ConfirmDialog.Responses.Yes)
             {
                 var pers = Dependencies.Get<Persistent>();
+                pers.SetPointsSpent(0);
                 foreach (AirplaneData.PlaneType type in Enum.GetValues(typeof(AirplaneData.PlaneType)))
                 {
                     var baseData = AirplaneData.GetBaseStats(type);
                     pers.UpdateAirplaneData(baseData);
                 }
-                pers.SetPointsSpent(0);
             }
         });
     }

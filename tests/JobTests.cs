@@ -333,9 +333,11 @@ public class JobTests : System.IDisposable
         Assert.Equal("On", Play.Text("Text"));
         Play.Click("ResetAircraftButton");
         Play.Click("YesBtn");
-        Assert.Equal(0, pers.GetPointsSpent());
-        Assert.Equal(2f, pers.GetAirplaneData(AirplaneData.PlaneType.Plane).MoveSpeed);
+        Play.Restart();
+        Assert.Equal(0, Play.Get<Persistent>().GetPointsSpent());
+        Assert.Equal(2f, Play.Get<Persistent>().GetAirplaneData(AirplaneData.PlaneType.Plane).MoveSpeed);
 
+        Play.Click("CreditsBtn");
         Play.Click("MusicBtn");
         Play.Click("SfxBtn");
         Assert.False(Play.Get<AudioPlayer>().Music.isPlaying);
