@@ -302,7 +302,10 @@ public class JobTests : System.IDisposable
     public void AchievementsAreKeptAndListed()
     {
         Play.NewGame();
-        Play.Level(1, Play.SpawnTogether);
+        Play.Level(1);
+        var big = Play.Aircraft().Single(a => a.name == "BigPlane").transform.position;
+        var plane = Play.Aircraft().Single(a => a.name == "Plane").transform.position;
+        Commands.Drag(plane.x, plane.z, big.x, big.z + 3);
         Engine.Run(3);
         Play.Level(0);
         Play.PutOutFire(new Vector2(-3, -1));

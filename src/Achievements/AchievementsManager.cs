@@ -19,6 +19,7 @@ namespace Achievements
 
         Game game;
         int planesCount;
+        int planesLost;
         bool crashedThisLevel;
 
         void Awake()
@@ -71,12 +72,14 @@ namespace Achievements
         {
             game = Dependencies.Get<Game>();
             planesCount = game.PlanesCount();
+            planesLost = 0;
             crashedThisLevel = false;
         }
 
         /// <summary>
-        /// Counts a crash whenever the number of aircraft drops while the level is played; Game
-        /// disables itself once the level is over.
+        /// Counts a crash for every two aircraft lost while the level is played, with the first of
+        /// the two, as its partner goes in the same frame or the next; Game disables itself once
+        /// the level is over.
         /// </summary>
         void Update()
         {
@@ -88,7 +91,9 @@ namespace Achievements
             if (count < planesCount)
             {
                 crashedThisLevel = true;
-                Get(AchievementData.ID.CrashAircraft).TimesAchieved++;
+                int counted = (planesLost + 1) / 2;
+                planesLost += planesCount - count;
+                Get(AchievementData.ID.CrashAircraft).TimesAchieved += (planesLost + 1) / 2 - counted;
                 UpdateProgress();
                 Save();
             }
