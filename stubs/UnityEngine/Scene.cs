@@ -152,6 +152,16 @@ namespace UnityEngine
         public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
         public Color32[] colors32 { get { return (Color32[])cols.Clone(); } set { cols = (Color32[])value.Clone(); } }
         public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
+
+        /// <summary>Drops the vertex data and the triangles.</summary>
+        public void Clear()
+        {
+            verts = new Vector3[0];
+            norms = new Vector3[0];
+            uvs = new Vector2[0];
+            cols = new Color32[0];
+            tris = new int[0];
+        }
     }
 
     public class MeshFilter : Component

@@ -61,8 +61,9 @@ namespace fenladex.body
                     triangles[t + 5] = i * 2 + 3;
                 }
             }
-            filter.mesh.triangles = triangles;
+            filter.mesh.Clear();
             filter.mesh.vertices = verts;
+            filter.mesh.triangles = triangles;
         }
     }
 }
