@@ -1,6 +1,7 @@
 // Stand-in for the Soomla store (Soomla.Store): a billing stand-in that answers unpaid. Initialize
 // reads the goods from the IStoreAssets and prices them; a purchase is always cancelled by the
-// market; a restore finishes with nothing restored; a balance is 0 unless a test gives the item.
+// market; a restore fails, as there is no market to restore from; a balance is 0 unless a test
+// gives the item.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -106,10 +107,11 @@ namespace Soomla.Store
             StoreEvents.OnSoomlaStoreInitialized();
         }
 
+        /// <summary>There is no market to restore from: the restore starts, then fails.</summary>
         public static void RestoreTransactions()
         {
             StoreEvents.OnRestoreTransactionsStarted();
-            StoreEvents.OnRestoreTransactionsFinished(true);
+            StoreEvents.OnRestoreTransactionsFinished(false);
         }
     }
 

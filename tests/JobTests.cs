@@ -10,6 +10,8 @@ using Xunit;
 /// <summary>One test a job of the game, started from the example's scenes.</summary>
 public class JobTests : System.IDisposable
 {
+    const string RestoreFailed = "There was an unknown error when restoring your purchases";
+
     public void Dispose()
     {
         Assert.Empty(Engine.Exceptions);
@@ -368,7 +370,8 @@ public class JobTests : System.IDisposable
         Assert.True(Play.Find("BuyBtn").GetComponent<Button>().interactable);
         Play.Click("RestoreBtn");
         Assert.True(Play.Find("RestoreBtn").GetComponent<Button>().interactable);
-        Assert.Null(Play.Find("Dialog"));
+        Assert.Equal(RestoreFailed, Play.Text("Message"));
+        Play.Click("OkBtn");
         Assert.True(Play.Get<Persistent>().ShowAds());
 
         Play.Click("BackBtn");
@@ -391,17 +394,16 @@ public class JobTests : System.IDisposable
     public void MessagesOpenOneDialogAtATime()
     {
         Play.NewGame();
-        string answered = null;
-        Play.Get<GenericDialogManager>().AddMessage("first").Done(m => answered = m);
-        Play.Get<GenericDialogManager>().AddMessage("second");
-        Engine.Step();
+        Play.Click("PurchaseBtn");
+        Engine.Run(1.5f);
+        Play.Click("RestoreBtn");
+        Play.Click("RestoreBtn");
         Assert.Single(Play.FindAll("Dialog"));
-        Assert.Equal("first", Play.Text("Message"));
+        Assert.Equal(RestoreFailed, Play.Text("Message"));
 
         Play.Click("OkBtn");
-        Assert.Equal("first", answered);
         Assert.Single(Play.FindAll("Dialog"));
-        Assert.Equal("second", Play.Text("Message"));
+        Assert.Equal(RestoreFailed, Play.Text("Message"));
         Play.Click("OkBtn");
         Assert.Empty(Play.FindAll("Dialog"));
     }
