@@ -110,7 +110,7 @@ public static class Commands
         Engine.Step();
     }
 
-    /// <summary>Each active text, button (with its label) and partly filled image, then the aircraft.</summary>
+    /// <summary>Each active text, button (with each active text under it) and partly filled image, then the aircraft.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -121,8 +121,8 @@ public static class Commands
             var image = go.GetComponent<Image>();
             if (button != null && button.enabled)
             {
-                var label = go.GetComponentInChildren<Text>();
-                sb.AppendLine("[" + go.name + "]" + (label != null ? " " + label.text : "") + (button.interactable ? "" : " (off)"));
+                var labels = go.GetComponentsInChildren<Text>().Select(t => " " + t.text);
+                sb.AppendLine("[" + go.name + "]" + string.Concat(labels) + (button.interactable ? "" : " (off)"));
             }
             else if (text != null && text.enabled && go.transform.parent?.GetComponent<Button>() == null)
             {

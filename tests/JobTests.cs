@@ -72,6 +72,7 @@ public class JobTests : System.IDisposable
         Assert.Equal(Play.Get<LevelConfig>().NumLevels, buttons.Count);
         Assert.Equal("85 %", Play.Text(buttons[0], "PercentText"));
         Assert.Equal("G", Play.Text(buttons[0], "MedalText"));
+        Assert.Contains("[LevelButton] 1 85 % G", Commands.Show());
         Assert.Null(buttons[1].transform.FindChild("Medal").gameObject.activeSelf ? buttons[1] : null);
         Assert.True(buttons[2].GetComponent<Button>().interactable);
         Assert.False(buttons[3].GetComponent<Button>().interactable);
