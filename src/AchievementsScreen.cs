@@ -39,6 +39,7 @@ public class AchievementsScreen : MonoBehaviour
 		float xPos = -entryWidth * 1 + 5;
 		float yPos = pos;
 		int column = 0;
+		int entriesPlaced = 0;
 		// A page is 2.25 entries wide, which is 866.25 units.
 		pageWidth = entryWidth * 2.25f;
 
@@ -54,8 +55,7 @@ public class AchievementsScreen : MonoBehaviour
 					break;
 				}
 			}
-			// An id with no configured data is skipped, yet it still uses up its slot in the
-			// layout.
+			// An id with no configured data is skipped and takes no slot in the layout.
 			if(data == null)
 			{
 				continue;
@@ -107,8 +107,9 @@ public class AchievementsScreen : MonoBehaviour
 			slide.StartAnim(fenladex.gui.Anim.InOut.In);
 
 			yPos -= entryHeight;
-			// The count uses i, including skipped ids, so column breaks follow the list order.
-			if((i+1) % entriesInColumn == 0)
+			// The count leaves out skipped ids, so every column but the last is full.
+			entriesPlaced++;
+			if(entriesPlaced % entriesInColumn == 0)
 			{
 				column++;
 				xPos += entryWidth;

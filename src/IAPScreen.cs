@@ -160,6 +160,7 @@ public class IAPScreen : MonoBehaviour
 		catch (Exception ex) 
 		{
 			Debug.LogError("SOOMLA/UNITY "+ ex.Message);
+			EnableInput();
 		}
 	}
 
@@ -184,6 +185,7 @@ public class IAPScreen : MonoBehaviour
 		catch (Exception ex) 
 		{
 			Debug.LogError("SOOMLA/UNITY "+itemId+", "+ ex.Message);
+			EnableInput();
 		}
 	}
 }

@@ -225,7 +225,7 @@ public class LevelConfig : MonoBehaviour
         AddLevel("Level_RocksInMiddle", 2, new Vector2(0, 0), 0.5f, 0.65f, 0.75f, 0.85f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.FastPlane, AirplaneData.PlaneType.FastPlane });
         AddLevel("Level_Railroad", 2, new Vector2(0.5f, 0), 0.4f, 0.5f, 0.6f, 0.7f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.BigPlane });
         AddLevel("Level_Island", 2, new Vector2(0, -0.5f), 0.4f, 0.55f, 0.75f, 0.85f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.BigPlane });
-        AddLevel("Level_River", 1, new Vector2(0, 0), 0.6f, 0.3f, 0.7f, 0.8f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.BigPlane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane });
+        AddLevel("Level_River", 1, new Vector2(0, 0), 0.3f, 0.6f, 0.7f, 0.8f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.BigPlane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane });
         AddLevel("Level_2Tunnels", 2, new Vector2(-0.5f, 0), 0.4f, 0.5f, 0.6f, 0.75f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane });
 
         AddLevel("Level_River", 2, new Vector2(0, 0), 0.5f, 0.6f, 0.7f, 0.8f, new AirplaneData.PlaneType[] { AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.Plane, AirplaneData.PlaneType.BigPlane });

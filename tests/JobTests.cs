@@ -1,5 +1,6 @@
 using System.Linq;
 using Achievements;
+using fenladex.environment;
 using fenladex.game;
 using fenladex.input;
 using UnityEngine;
@@ -97,6 +98,11 @@ public class JobTests : System.IDisposable
         Assert.Equal(3, Play.Get<LevelConfig>().CurrentLevel.LevelIndex);
         Assert.Null(Play.Find("LoadingScreen"));
         Assert.Equal(new Vector3(0, 0.5f, -0.5f), Play.Get<Wind>().WindVelocity);
+
+        // A scene with fewer spawn points than the level's aircraft still starts, with a message.
+        Assert.True(Play.Level(4, () => Play.Find("AircraftSpawn3").tag = "Untagged").GenerationDone);
+        Assert.Equal(2, Play.Aircraft().Length);
+        Assert.Equal("ERROR, aircraft list lenghts does not match!!", Play.Text("Message"));
     }
 
     [Fact]
@@ -109,6 +115,12 @@ public class JobTests : System.IDisposable
         Assert.True(Play.Burning(-3, -1));
         Assert.False(Play.Burning(3, 3));
         Assert.True(Play.Get<FireSimulation>().GetTileAtPos(new Vector2(5, -5)).GetComponent<MeshFilter>().mesh.vertices.Max(v => v.y) < 0.2f);
+        foreach (var tile in fire.GetComponentsInChildren<TreeTile>())
+        {
+            var mesh = tile.GetComponent<MeshFilter>().mesh;
+            var vertices = mesh.vertices;
+            Assert.DoesNotContain(mesh.triangles.Take(tile.TreeLocalPositions.Count * tile.SingleTree.triangles.Length), i => vertices[i] == Vector3.zero);
+        }
 
         int damaged = fire.Result.OnfireTrees + fire.Result.DestroyedTrees;
         Engine.Run(20);

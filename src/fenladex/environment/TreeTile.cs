@@ -232,10 +232,10 @@ namespace fenladex.environment
                 }
                 for (int j = 0; j < numSingleTreeTri; j++)
                 {
-                    // Offsets use the grid index i, not countAdded, so skipped trees leave unused
-                    // zeroed vertex slots and each tree's range matches its cell.
-                    triangles[triCount++] = singleTreeTriangles[j] + numSingleTreeVert * i;
-                    data.VerticeIndexes[j] = singleTreeTriangles[j] + numSingleTreeVert * i;
+                    // Offsets use countAdded, as the vertices above are packed without gaps for
+                    // skipped cells.
+                    triangles[triCount++] = singleTreeTriangles[j] + numSingleTreeVert * countAdded;
+                    data.VerticeIndexes[j] = singleTreeTriangles[j] + numSingleTreeVert * countAdded;
                 }
 
                 trees[i % squareInt, i / squareInt] = data;

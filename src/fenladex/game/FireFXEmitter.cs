@@ -84,9 +84,9 @@ namespace fenladex.game
 				//destroyed trees
 				if (destroyedTrees.Count > 10 && UnityEngine.Random.value > 0.7f)
 				{
-					// The int overload of Range excludes its upper bound, so with this upper bound
-					// the last destroyed tree is never picked.
-					TreeData tree = destroyedTrees[UnityEngine.Random.Range(0,destroyedTrees.Count - 1)];
+					// The int overload of Range excludes its upper bound, so any destroyed tree can
+					// be picked.
+					TreeData tree = destroyedTrees[UnityEngine.Random.Range(0,destroyedTrees.Count)];
 					Vector3 pos = tree.Position + UnityEngine.Random.insideUnitSphere * 0.3f + Vector3.up;
 					IdleSmokeFX.Emit(pos, velocity + Vector3.up, UnityEngine.Random.Range(2f,4f), UnityEngine.Random.Range(SmokeLifeTime.x, SmokeLifeTime.y), SmokeColor32);	
 				}

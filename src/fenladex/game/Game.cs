@@ -37,8 +37,8 @@ public class Game : MonoBehaviour {
 
         MinPercentageThatMustBeSaved = level.Completion;
 
-        // Only a shortfall of spawn points is reported; the loop below would still index past the
-        // end of the array.
+        // A shortfall of spawn points is reported, and the loop below spawns only as many aircraft
+        // as there are points.
         if(level.Aircraft.Length > craftTransforms.Length){
             Debug.LogWarning("ERROR, aircraft lists lenght does not match!!");
             Dependencies.Get<GenericDialogManager>().AddMessage("ERROR, aircraft list lenghts does not match!!");
@@ -48,7 +48,7 @@ public class Game : MonoBehaviour {
         planes = new List<GameObject>();
 
 
-        for(int i = 0; i < level.Aircraft.Length; i++){
+        for(int i = 0; i < level.Aircraft.Length && i < craftTransforms.Length; i++){
             Transform t = craftTransforms[i].transform;
 
             var aircraft = Instantiate(map.Get((int)level.Aircraft[i]));
