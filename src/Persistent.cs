@@ -56,7 +56,7 @@ public class Persistent : PlayerPrefsWrapper
 
         if (!HasKey("dof"))
         {
-            SetInt("dof", 0);
+            SetInt("dof", 1);
         }
 
         foreach (var planeData in airplaneDatas.Values)

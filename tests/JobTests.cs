@@ -346,9 +346,9 @@ public class JobTests : System.IDisposable
         pers.SetPointsSpent(2);
 
         Play.Click("CreditsBtn");
-        Assert.Equal("[DOFToggleButton] Off", Commands.Show().Split('\n').First(l => l.StartsWith("[DOF")).Trim());
+        Assert.Equal("[DOFToggleButton] On", Commands.Show().Split('\n').First(l => l.StartsWith("[DOF")).Trim());
         Play.Click("DOFToggleButton");
-        Assert.Equal("On", Play.Text("Text"));
+        Assert.Equal("Off", Play.Text("Text"));
         Play.Click("ResetAircraftButton");
         Play.Click("YesBtn");
         Play.Restart();
@@ -364,7 +364,7 @@ public class JobTests : System.IDisposable
         Assert.False(Play.Get<AudioPlayer>().Music.isPlaying);
 
         Play.Level(0);
-        Assert.True(Camera.main.GetComponent<BloomOptimized>().enabled);
+        Assert.False(Camera.main.GetComponent<BloomOptimized>().enabled);
         var plane = Play.Aircraft().Single();
         Commands.Tap(plane.transform.position.x, plane.transform.position.z);
         Assert.True(plane.GetComponent<WaterBomber>().IsDropping);
