@@ -356,7 +356,7 @@ public class LevelResult
     {
         get
         {
-            return ((float)OnfireTrees) / ((float)TotalTrees);
+            return OnfireTrees / (float)TotalTrees;
         }
     }
 }

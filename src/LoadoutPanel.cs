@@ -31,7 +31,7 @@ public class LoadoutPanel : MonoBehaviour {
     
     void Update()
     { // make sure panel is on top
-        ((RectTransform) GetComponent<RectTransform>()).SetAsLastSibling();
+        GetComponent<RectTransform>().SetAsLastSibling();
     }
     
     void DestroyThis()

@@ -28,7 +28,7 @@ public class SpeechBubble : MonoBehaviour
 		GameObject go = (GameObject) Instantiate(SpeechBubblePrefab);
 		go.transform.SetParent(canvasRectT, false);
 
-		rectForm = (RectTransform) go.GetComponent<RectTransform>();
+		rectForm = go.GetComponent<RectTransform>();
 		rectForm.GetComponentInChildren<Text>().text = Localization.Get(Text);
 		
 		// When DestroyDelay is 0 or less the bubble shows at once with no animation and is never

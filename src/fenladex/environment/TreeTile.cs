@@ -198,8 +198,8 @@ namespace fenladex.environment
             {
                 // Cells are 1/side apart, shifted back by one cell. For side 4, x is -0.25, 0,
                 // 0.25 or 0.5, plus jitter of up to ±0.1.
-                treePos.x = ((float)(i % squareInt) / squareRoot - 1f / squareRoot);
-                treePos.z = ((float)(i / squareInt) / squareRoot - 1f / squareRoot);
+                treePos.x = (i % squareInt) / squareRoot - 1f / squareRoot;
+                treePos.z = (i / squareInt) / squareRoot - 1f / squareRoot;
                 treePos.x += Random.Range(-offset, offset);
                 treePos.z += Random.Range(-offset, offset);
                 if (!forestArea.IsPointInArea(tilePos + new Vector2(treePos.x, treePos.z)))
