@@ -98,7 +98,6 @@ public class IAPScreen : MonoBehaviour
 		}
 		else
 		{
-			VirtualGood item = items[0];
 			foreach(var vg in items)
 			{
 				// Every good is assumed to be bought through the market; another purchase type

@@ -143,7 +143,7 @@ namespace fenladex.game{
                             break;
                         }
                     }
-                    if(containingArea == null) continue;;
+                    if(containingArea == null) continue;
 
                     var treeTile = GameObject.Instantiate(TreeTilePrefab);
                     treeTile.transform.parent = transform;
