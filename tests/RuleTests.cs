@@ -8,7 +8,7 @@ using fenladex.math;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches the jobs rest on.</summary>
+/// <summary>The rules and branches the features rest on.</summary>
 public class RuleTests : System.IDisposable
 {
     public void Dispose()

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// <summary>One test a job of the game, started from the example's scenes.</summary>
-public class JobTests : System.IDisposable
+/// <summary>One test for each thing the game offers, started from the example's scenes.</summary>
+public class FeatureTests : System.IDisposable
 {
     const string RestoreFailed = "There was an unknown error when restoring your purchases";
 
